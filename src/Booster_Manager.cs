@@ -1,0 +1,12 @@
+using UnityEngine;
+public class Booster_Manager : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+    void Update()
+    {
+        
+    }
+}
