@@ -1,0 +1,9 @@
+namespace MergeAndRun
+{
+    public enum GAMEPLAY_STATE
+    {
+        PLAY,
+        PAUSE,
+        END
+    }
+}
