@@ -38,13 +38,9 @@ namespace DG.Tweening
         public void Play() { paused = false; }
         public bool IsPlaying() => !paused && !ended;
 
-        public void Kill(bool complete = false)
+        /// <summary>Stops the tween where it is.</summary>
+        public void Kill(bool complete)
         {
-            if (!ended && complete)
-            {
-                elapsed = duration;
-                Advance(0);
-            }
             ended = true;
             running.Remove(this);
         }
@@ -54,7 +50,7 @@ namespace DG.Tweening
         {
             if (target.gameObject.destroyed)
             {
-                Kill();
+                Kill(false);
                 return;
             }
             elapsed += dt;

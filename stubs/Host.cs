@@ -31,7 +31,7 @@ namespace UnityEngine
         private static long frames;
 
         /// <summary>Engine time in seconds.</summary>
-        public static double Time => frames / 60.0;
+        private static double Time => frames / 60.0;
 
         public static void AddScene(string name, Action build) { scenes[name] = build; }
 
