@@ -22,6 +22,7 @@ public static class Game
     /// </summary>
     static void Main(string[] args)
     {
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         string url = Boot(!args.Contains("offline"));
         Make_Manager(url);
         SceneManager.LoadScene(args.FirstOrDefault(a => a != "offline") ?? "Tutorial");
@@ -36,13 +37,14 @@ public static class Game
                 continue;
             }
             System.Console.WriteLine("> " + line);
+            float[] n = w.Skip(1).Select(a => float.TryParse(a, out float v) ? v : float.NaN).ToArray();
             switch (w[0])
             {
-                case "wait" when w.Length == 2:
-                    Host.Run(float.Parse(w[1]));
+                case "wait" when n.Length == 1 && !float.IsNaN(n[0]):
+                    Host.Run(n[0]);
                     break;
-                case "drag" when w.Length == 5:
-                    Host.Drag(float.Parse(w[1]), float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4]));
+                case "drag" when n.Length == 4 && !n.Any(float.IsNaN):
+                    Host.Drag(n[0], n[1], n[2], n[3]);
                     break;
                 case "send" when w.Length == 3:
                     GameObject target = GameObject.Find(w[1]);
@@ -50,7 +52,10 @@ public static class Game
                     {
                         System.Console.WriteLine("no active object " + w[1]);
                     }
-                    target?.SendMessage(w[2]);
+                    else
+                    {
+                        target.SendMessage(w[2]);
+                    }
                     break;
                 case "load" when w.Length == 2:
                     SceneManager.LoadScene(w[1]);
