@@ -59,12 +59,7 @@ namespace UnityEngine
             for (int i = 0, n = (int)Math.Round(seconds * 60); i < n; i++)
             {
                 frames++;
-                MonoBehaviour[] starting = unstarted.ToArray();
-                unstarted.Clear();
-                foreach (MonoBehaviour b in starting)
-                {
-                    Call(b, "Start");
-                }
+                StartAll();
                 Tweener.AdvanceAll(Frame);
                 foreach (Routine r in routines.ToArray())
                 {
@@ -179,6 +174,13 @@ namespace UnityEngine
             }
             build();
             Awaken(0);
+            StartAll();
+        }
+
+        /// <summary>Start for the components that have had Awake and not Start; those made meanwhile
+        /// wait for the next frame.</summary>
+        private static void StartAll()
+        {
             MonoBehaviour[] starting = unstarted.ToArray();
             unstarted.Clear();
             foreach (MonoBehaviour b in starting)
