@@ -146,10 +146,13 @@ namespace MergeAndRun
             if (isBoosterPaused == true)
             {
                 isBoosterPaused = false;
-                MoveTween.Play();
+                // During a level-down the attacker stays paused; Angel_Play_LevelDown resumes it.
+                if (isPaused == false)
+                {
+                    MoveTween.Play();
+                    Walk_Anim();
+                }
                 GamePlay_Manager.Battle_Manager.Booster2_FreezeOut_Effect(Booster2_eff, this._Angel.position);
-
-                Walk_Anim();
             }
         }
 
@@ -181,6 +184,8 @@ namespace MergeAndRun
                 MoveTween.Play();
                 Walk_Anim();
             }
+            // The level-down is over either way; a booster-frozen attacker walks on at its thaw.
+            isPaused = false;
         }
 
         #region 파괴
@@ -190,8 +195,8 @@ namespace MergeAndRun
         }
 
         /// <summary>
-        /// Only a running tween is killed and shows the death effect; a paused attacker is
-        /// despawned silently.
+        /// Only a running attacker shows the death effect; a paused one is despawned silently, its
+        /// tween killed and any freeze effect released.
         /// </summary>
         public void Angel_Kill()
         {
@@ -202,6 +207,15 @@ namespace MergeAndRun
                 MoveTween = null;
                 GamePlay_Manager.Battle_Manager.ShowAngel_Die_Effect(this._Angel.transform.position);
                 
+            }
+            else
+            {
+                MoveTween.Kill(false);
+                MoveTween = null;
+                if (isBoosterPaused == true)
+                {
+                    GameUtils.DespawnPrefab(Booster2_eff);
+                }
             }
 
             GameUtils.DespawnPrefab(this.transform);
