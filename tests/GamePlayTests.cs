@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The GamePlay scene's jobs, G1 to G7, and the rules they rest on.</summary>
+/// <summary>The GamePlay scene, part by part, and the rules it rests on.</summary>
 public class GamePlayTests
 {
     static Battle_Manager Battle => GamePlay_Manager.Battle_Manager;
@@ -12,7 +12,7 @@ public class GamePlayTests
     static Angel Attacker(int i) => Angels.GetChild(i).GetComponent<Angel>();
 
     [Fact]
-    public void G1_The_creature_starts_full_the_backgrounds_wrap_and_the_distance_counts()
+    public void The_creature_starts_full_the_backgrounds_wrap_and_the_distance_counts()
     {
         Load("GamePlay");
         Assert.Equal(GAMEPLAY_STATE.PLAY, GamePlay_Manager.GamePlay_State);
@@ -33,7 +33,7 @@ public class GamePlayTests
     }
 
     [Fact]
-    public void G2_An_attacker_comes_every_respawn_time_and_walks_to_the_creature_in_2s()
+    public void An_attacker_comes_every_respawn_time_and_walks_to_the_creature_in_2s()
     {
         Load("GamePlay");
         Host.Run(2.9f);
@@ -50,7 +50,7 @@ public class GamePlayTests
     }
 
     [Fact]
-    public void G3_An_arriving_attacker_takes_its_HP_off_the_creature()
+    public void An_arriving_attacker_takes_its_HP_off_the_creature()
     {
         Load("GamePlay");
         Host.Run(5.05f);
@@ -64,7 +64,7 @@ public class GamePlayTests
     }
 
     [Fact]
-    public void G4_A_hit_equal_to_the_HP_drops_a_level_and_pauses_the_attackers_for_1s()
+    public void A_hit_equal_to_the_HP_drops_a_level_and_pauses_the_attackers_for_1s()
     {
         Load("GamePlay", 0.5f);
         Battle.Devil_Merge();
@@ -93,7 +93,7 @@ public class GamePlayTests
     }
 
     [Fact]
-    public void G5_A_lethal_hit_at_level1_ends_the_run_and_every_second_game_shows_an_ad()
+    public void A_lethal_hit_at_level1_ends_the_run_and_every_second_game_shows_an_ad()
     {
         int ads = MergeAndRun_Manager.AdsManager.Interstitials_Shown;
         GamePlaydatas.Interstitial_Count = 0;
@@ -117,7 +117,7 @@ public class GamePlayTests
     }
 
     [Fact]
-    public void G6_Feeding_levels_the_creature_up_bigger_under_booster1_and_not_after_the_run()
+    public void Feeding_levels_the_creature_up_bigger_under_booster1_and_not_after_the_run()
     {
         Load("GamePlay");
         Host.Run(4);
@@ -139,7 +139,7 @@ public class GamePlayTests
     }
 
     [Fact]
-    public void G7_Boosters_shield_stop_spawns_and_freeze_attackers_through_a_level_down()
+    public void Boosters_shield_stop_spawns_and_freeze_attackers_through_a_level_down()
     {
         Load("GamePlay", 1);
         GamePlaydatas.isUsingBooster_1 = true;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>The Tutorial scene's jobs, T1 to T8, and the rules they rest on.</summary>
+/// <summary>The Tutorial scene, step by step, and the rules it rests on.</summary>
 public class TutorialTests
 {
     static Transform Devils => Tutorial_Manager.Merge_Manager.Devil_Set_Transform;
@@ -27,7 +27,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void T1_Opening_shows_step1_and_sends_the_member_check_once_only_when_verified()
+    public void Opening_shows_step1_and_sends_the_member_check_once_only_when_verified()
     {
         int sent = Game.Server.Member_Checks.Count;
         GamePlaydatas.isFirstProtocol_Send = false;
@@ -50,7 +50,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void T2_Closing_step1_fills_the_gauge_then_pops_a_devil_and_shows_finger2()
+    public void Closing_step1_fills_the_gauge_then_pops_a_devil_and_shows_finger2()
     {
         Load("Tutorial");
         Send("Tutorial_Step_Manager", "Hide_Tutorial_Step1");
@@ -69,7 +69,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void T3_Feeding_the_devil_levels_the_creature_up_and_shows_step3_later()
+    public void Feeding_the_devil_levels_the_creature_up_and_shows_step3_later()
     {
         To_Step2();
         Host.Drag(400, 400, 400, 900);
@@ -89,7 +89,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void T4_Closing_step3_pops_two_devils_and_shows_finger4()
+    public void Closing_step3_pops_two_devils_and_shows_finger4()
     {
         To_Step4();
         Assert.False(Shown("Tutorial_Step3"));
@@ -103,7 +103,7 @@ public class TutorialTests
     [Theory]
     [InlineData(300)] // on the devil
     [InlineData(240)] // on its Devil_Area
-    public void T5_A_devil_dropped_on_the_other_merges_into_a_level2_devil(float y)
+    public void A_devil_dropped_on_the_other_merges_into_a_level2_devil(float y)
     {
         To_Step4();
         Host.Drag(250, 300, 550, y);
@@ -116,7 +116,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void T6_The_second_feed_makes_level3_then_step6_and_step7_show()
+    public void The_second_feed_makes_level3_then_step6_and_step7_show()
     {
         To_Step4();
         Host.Drag(250, 300, 550, 300);
@@ -132,7 +132,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void T7_Step7_watch_again_restarts_the_tutorial_and_OK_loads_GamePlay_saving_the_clear()
+    public void Step7_watch_again_restarts_the_tutorial_and_OK_loads_GamePlay_saving_the_clear()
     {
         PlayerPrefs.SetInt(GamePreference_Manager.IsTutorialClear_Key, 0);
         Load("Tutorial");
@@ -151,7 +151,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void T8_A_failed_drop_returns_the_devil_and_an_empty_merge_spot_keeps_it()
+    public void A_failed_drop_returns_the_devil_and_an_empty_merge_spot_keeps_it()
     {
         To_Step2();
         Host.Drag(400, 400, 400, 50);
