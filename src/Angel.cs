@@ -113,7 +113,7 @@ namespace MergeAndRun
                 if (GamePlay_Manager.Battle_Manager.Devil_LevelDown == false)
                 {
                     GamePlay_Manager.Battle_Manager.Collision_Devil_Angel(Angel_HP);
-                    GamePlay_Manager.Battle_Manager.ShowAngel_Die_Effect(this._Angel.transform.position);
+                    GamePlay_Manager.Battle_Manager.ShowAngel_Die_Effect(this._Angel.position);
                     MergeAndRun_Manager.Audio_Manager.AngelDie_Play();
                 }
             }
@@ -205,7 +205,7 @@ namespace MergeAndRun
             {
                 MoveTween.Kill(false);
                 MoveTween = null;
-                GamePlay_Manager.Battle_Manager.ShowAngel_Die_Effect(this._Angel.transform.position);
+                GamePlay_Manager.Battle_Manager.ShowAngel_Die_Effect(this._Angel.position);
                 
             }
             else

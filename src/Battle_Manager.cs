@@ -99,7 +99,7 @@ namespace MergeAndRun
         {
             GameUtils.DespawnPrefab(Main_Devil);
             Main_Devil = null;
-            Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + GamePlaydatas.DEVIL_START_LEVEL, devil_Pos, devil_Pos.transform.position, Vector3.one).GetComponent<RectTransform>();
+            Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + GamePlaydatas.DEVIL_START_LEVEL, devil_Pos, devil_Pos.position, Vector3.one).GetComponent<RectTransform>();
             Main_Devil_Component = Main_Devil.GetComponent<Battle_Devil>();
             Main_Devil_Component.Init();
             Devil_Level = GamePlaydatas.DEVIL_START_LEVEL;
@@ -137,12 +137,12 @@ namespace MergeAndRun
 
                 if (GamePlaydatas.isUsingBooster_1 == false)
                 {
-                    Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + Devil_Level, devil_Pos, devil_Pos.transform.position, Vector3.one).GetComponent<RectTransform>();
+                    Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + Devil_Level, devil_Pos, devil_Pos.position, Vector3.one).GetComponent<RectTransform>();
                 }
                 else
                 {
                     // While booster 1 is active the new creature spawns at 1.8 times scale.
-                    Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + Devil_Level, devil_Pos, devil_Pos.transform.position, new Vector3(1.8f, 1.8f, 1.8f)).GetComponent<RectTransform>();
+                    Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + Devil_Level, devil_Pos, devil_Pos.position, new Vector3(1.8f, 1.8f, 1.8f)).GetComponent<RectTransform>();
                 }
 
 
@@ -153,7 +153,7 @@ namespace MergeAndRun
                 Get_HP_Image();
                 Set_Devil_HP_Gauge();
 
-                StartCoroutine("Merge_Effect", Main_Devil.transform.position);
+                StartCoroutine("Merge_Effect", Main_Devil.position);
             }
 
 
@@ -193,7 +193,7 @@ namespace MergeAndRun
                     Main_Devil = null;
 
                     Devil_Level -= 1;
-                    Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + Devil_Level, devil_Pos, devil_Pos.transform.position, Vector3.one).GetComponent<RectTransform>();
+                    Main_Devil = GameUtils.SpawnPrefab("Battle_Devil_lv" + Devil_Level, devil_Pos, devil_Pos.position, Vector3.one).GetComponent<RectTransform>();
                     Main_Devil_Component = Main_Devil.GetComponent<Battle_Devil>();
                     Main_Devil_Component.Init();
                     Main_Devil_HP = Get_Level_HP(Devil_Level);
@@ -298,7 +298,7 @@ namespace MergeAndRun
 
         IEnumerator ShowHit_Effect()
         {
-            Transform _hit_eff = GameUtils.SpawnPrefab("Hit", hit_Pos, hit_Pos.transform.position, Vector3.one);
+            Transform _hit_eff = GameUtils.SpawnPrefab("Hit", hit_Pos, hit_Pos.position, Vector3.one);
 
 
             yield return new WaitForSeconds(0.5f);
@@ -401,13 +401,13 @@ namespace MergeAndRun
                     switch (_angel_lv)
                     {
                         case 1:
-                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.transform.position, new Vector3(0.6f, 0.6f, 0.6f));
+                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.position, new Vector3(0.6f, 0.6f, 0.6f));
                             break;
                         case 2:
-                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.transform.position, new Vector3(0.8f, 0.8f, 0.8f));
+                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.position, new Vector3(0.8f, 0.8f, 0.8f));
                             break;
                         case 3:
-                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.transform.position, new Vector3(1, 1, 1));
+                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.position, new Vector3(1, 1, 1));
                             break;
                     }
 
@@ -467,12 +467,12 @@ namespace MergeAndRun
 
         #region 기본 프로퍼티
 
-        public Transform Main_Devil_Transfom { get => Main_Devil.transform; }
-        public float Area_Bottom_PosY { get => Area_Bottom.GetComponent<RectTransform>().position.y; }
+        public Transform Main_Devil_Transfom { get => Main_Devil; }
+        public float Area_Bottom_PosY { get => Area_Bottom.position.y; }
         public int Devil_Level { get => devil_Level; set => devil_Level = value; }
         public int Main_Devil_HP { get => devil_HP; set => devil_HP = value; }
-        public Vector3 Devil_Pos { get => devil_Pos.transform.position; }
-        public Vector3 Hit_Pos { get => hit_Pos.transform.position; }
+        public Vector3 Devil_Pos { get => devil_Pos.position; }
+        public Vector3 Hit_Pos { get => hit_Pos.position; }
         public Transform Angel_Pos { get => angel_Pos; }
         public bool Devil_LevelDown { get => devil_LevelDown; }
 

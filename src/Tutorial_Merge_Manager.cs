@@ -300,7 +300,7 @@ namespace MergeAndRun
             {
                 // The bounds are read live every call, so moving the anchors in the layout moves
                 // the drag limits.
-                return Area_Left.GetComponent<RectTransform>().position.x;
+                return Area_Left.position.x;
             }
         }
 
@@ -308,7 +308,7 @@ namespace MergeAndRun
         {
             get
             {
-                return Area_Right.GetComponent<RectTransform>().position.x;
+                return Area_Right.position.x;
             }
         }
 
@@ -316,7 +316,7 @@ namespace MergeAndRun
         {
             get
             {
-                return Area_Bottom.GetComponent<RectTransform>().position.y;
+                return Area_Bottom.position.y;
             }
         }
         #endregion
