@@ -160,8 +160,7 @@ namespace MergeAndRun
         }
         IEnumerator Merge_Effect(Vector3 _pos)
         {
-            Transform _eff = null;
-            _eff = GameUtils.SpawnPrefab("levelup", GamePlay_Manager.GamePlay_UIManager.Effect_Set, new Vector3(_pos.x, _pos.y + 50, _pos.z), Vector3.one);
+            Transform _eff = GameUtils.SpawnPrefab("levelup", GamePlay_Manager.GamePlay_UIManager.Effect_Set, new Vector3(_pos.x, _pos.y + 50, _pos.z), Vector3.one);
             yield return new WaitForSeconds(1f);
             GameUtils.DespawnPrefab(_eff);
         }
@@ -246,9 +245,7 @@ namespace MergeAndRun
         /// </summary>
         IEnumerator LevelDown_Angel_Stop_Coroutine()
         {
-            int count = 0;
-
-            count = GamePlay_Manager.Battle_Manager.Angel_Pos.childCount;
+            int count = GamePlay_Manager.Battle_Manager.Angel_Pos.childCount;
 
             for (int i = 0; i < count; i++)
             {
@@ -326,11 +323,7 @@ namespace MergeAndRun
         //Booster 2사용시 빙결효과
         public Transform Booster2_FreezeIn_Effect(Vector3 _pos)
         {
-            Transform _eff = null;
-
-            _eff = GameUtils.SpawnPrefab("Booster_freeze_in", GamePlay_Manager.GamePlay_UIManager.Effect_Set, _pos, Vector3.one);
-
-            return _eff;
+            return GameUtils.SpawnPrefab("Booster_freeze_in", GamePlay_Manager.GamePlay_UIManager.Effect_Set, _pos, Vector3.one);
         }
 
         /// <param name="_beforeEff"> 이전 이펙트</param>
@@ -339,9 +332,7 @@ namespace MergeAndRun
         {
             GameUtils.DespawnPrefab(_beforeEff);
 
-            Transform _eff = null;
-
-            _eff = GameUtils.SpawnPrefab("Booster_freeze_out", GamePlay_Manager.GamePlay_UIManager.Effect_Set, _pos, Vector3.one);
+            Transform _eff = GameUtils.SpawnPrefab("Booster_freeze_out", GamePlay_Manager.GamePlay_UIManager.Effect_Set, _pos, Vector3.one);
 
             StartCoroutine("Booster2_FreezeOut_Effect_Coroutine", _eff);
         }
@@ -388,11 +379,7 @@ namespace MergeAndRun
 
             while (GamePlay_Manager.GamePlay_State != GAMEPLAY_STATE.END)
             {
-                float time = 0;
-
-                time = GamePlaydatas.ANGEL_RESPAWN_TIME_Arr[GamePlaydatas.DISTANCE_VALANCE_Idx];
-
-                yield return new WaitForSeconds(time);
+                yield return new WaitForSeconds(GamePlaydatas.ANGEL_RESPAWN_TIME_Arr[GamePlaydatas.DISTANCE_VALANCE_Idx]);
 
                 if (GamePlay_Manager.GamePlay_State == GAMEPLAY_STATE.PLAY && GamePlaydatas.isUsingBooster_2 == false)
                 {
@@ -407,7 +394,7 @@ namespace MergeAndRun
                             _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.position, new Vector3(0.8f, 0.8f, 0.8f));
                             break;
                         case 3:
-                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.position, new Vector3(1, 1, 1));
+                            _angel = GameUtils.SpawnPrefab("Angel_lv" + _angel_lv, angel_Pos, angel_Pos.position, Vector3.one);
                             break;
                     }
 
@@ -435,9 +422,7 @@ namespace MergeAndRun
             }
             else
             {
-                int rnd = 0;
-
-                rnd = Random.Range(1, 101);
+                int rnd = Random.Range(1, 101);
 
                 if (rnd <= GamePlaydatas.ANGEL_HP_1_RATE_Arr[GamePlaydatas.DISTANCE_VALANCE_Idx])
                 {

@@ -212,7 +212,6 @@ namespace MergeAndRun
             Transform effect_tr = GameUtils.SpawnPrefab("devil_spawn_anim", Effect_Set, _Eff, new Vector3(2,2,2));
             yield return new WaitForSeconds(0.7f);
             GameUtils.DespawnPrefab(effect_tr);
-            effect_tr = null;
         }
 
         public void Check_Devil_Timer()
@@ -237,7 +236,6 @@ namespace MergeAndRun
 
         private Vector3 Make_Devil_Position()
         {
-            Vector3 pos;
             int x, y;
 
             // Int casts truncate world coordinates, and Random.Range(int, int) excludes the upper
@@ -245,9 +243,7 @@ namespace MergeAndRun
             x = Random.Range((int)Area_Left.position.x, (int)Area_Right.position.x);
             y = Random.Range((int)Area_Bottom.position.y, (int)Area_Top.position.y);
 
-            pos = new Vector3(x, y, 0);
-
-            return pos;
+            return new Vector3(x, y, 0);
         }
 
         private int Make_Devil_Level(int rate)
