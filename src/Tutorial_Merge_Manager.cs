@@ -178,7 +178,7 @@ namespace MergeAndRun
         }
 
         /// <summary>
-        /// Merge된 두 돼지 despawn 하고 새로운 돼지 생성
+        /// Merge된 두 devil despawn 하고 새로운 devil 생성
         /// </summary>
         /// <param name="pos">생성 위치</param>
         public void DespawnDevil(RectTransform devil_1, RectTransform devil_2, int level, Vector3 pos)
@@ -199,17 +199,17 @@ namespace MergeAndRun
         /// <summary>
         /// devil 만들 때 터지는 특수효과
         /// </summary>
-        private void SpawnAndDespawnEffect(Vector3 _Eff)
+        private void SpawnAndDespawnEffect(Vector3 _pos)
         {
             // Started by string name so it goes through StartCoroutine(string, object). The method
             // name must stay in sync.
-            StartCoroutine("SpawnAndDespawnEffect_Coroutine", _Eff);
+            StartCoroutine("SpawnAndDespawnEffect_Coroutine", _pos);
         }
 
-        IEnumerator SpawnAndDespawnEffect_Coroutine(Vector3 _Eff)
+        IEnumerator SpawnAndDespawnEffect_Coroutine(Vector3 _pos)
         {
             // Spawned at double scale and returned to the pool after 0.7 seconds.
-            Transform effect_tr = GameUtils.SpawnPrefab("devil_spawn_anim", Effect_Set, _Eff, new Vector3(2,2,2));
+            Transform effect_tr = GameUtils.SpawnPrefab("devil_spawn_anim", Effect_Set, _pos, new Vector3(2,2,2));
             yield return new WaitForSeconds(0.7f);
             GameUtils.DespawnPrefab(effect_tr);
         }
