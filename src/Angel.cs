@@ -180,7 +180,6 @@ namespace MergeAndRun
             // paused.
             if (isPaused == true && isBoosterPaused == false)
             {
-                isPaused = false;
                 MoveTween.Play();
                 Walk_Anim();
             }
@@ -203,20 +202,15 @@ namespace MergeAndRun
 
             if (MoveTween.IsPlaying() == true)
             {
-                MoveTween.Kill(false);
-                MoveTween = null;
                 GamePlay_Manager.Battle_Manager.ShowAngel_Die_Effect(this._Angel.position);
                 
             }
-            else
+            else if (isBoosterPaused == true)
             {
-                MoveTween.Kill(false);
-                MoveTween = null;
-                if (isBoosterPaused == true)
-                {
-                    GameUtils.DespawnPrefab(Booster2_eff);
-                }
+                GameUtils.DespawnPrefab(Booster2_eff);
             }
+            MoveTween.Kill(false);
+            MoveTween = null;
 
             GameUtils.DespawnPrefab(this.transform);
         }
